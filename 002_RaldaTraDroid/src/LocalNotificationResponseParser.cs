@@ -1,0 +1,30 @@
+using Android.App;
+using Android.Content;
+using Android.Media;
+using Android.OS;
+using RaldaTra.Core;
+
+namespace RaldaTra.Droid
+{
+    public class LocalNotificationResponseParser
+    {
+        #region Public Methods
+
+        /// <summary>
+        /// Missing extras come back as null fields. The intent itself must not be null.
+        /// </summary>
+        public LocalNotificationResponse Parse(Intent intent)
+        {
+            var type = intent.GetStringExtra("type");
+            var extra = intent.GetStringExtra("extra");
+            var localNotificationResponse = new LocalNotificationResponse
+            {
+                NotificationType = type,
+                Extra = extra,
+            };
+            return localNotificationResponse;
+        }
+
+        #endregion //Public Methods
+    }
+}
