@@ -1,0 +1,168 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using AltBeaconOrg.Bluetooth;
+using AltBeaconOrg.BoundBeacon.Distance;
+using AltBeaconOrg.BoundBeacon.Service;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace RaldaTra.Tests
+{
+	public class AltBeaconTests
+	{
+		/// <summary>A one-shot HTTP server on the loopback address that answers each request with the given status and body.</summary>
+		internal static string Serve(int status, string body, out HttpListener listener)
+		{
+			var t = new TcpListener(IPAddress.Loopback, 0);
+			t.Start();
+			var port = ((IPEndPoint)t.LocalEndpoint).Port;
+			t.Stop();
+			var url = $"http://127.0.0.1:{port}/";
+			var l = listener = new HttpListener();
+			l.Prefixes.Add(url);
+			l.Start();
+			new Thread(() =>
+			{
+				while (l.IsListening)
+				{
+					try
+					{
+						var c = l.GetContext();
+						var bytes = Encoding.UTF8.GetBytes(body);
+						c.Response.StatusCode = status;
+						c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+						c.Response.Close();
+					}
+					catch (Exception) { return; }
+				}
+			}) { IsBackground = true }.Start();
+			return url + "models.json";
+		}
+
+		[Fact]
+		public void CurveFittedDistanceFollowsTheRatioOfRssiToTxPower()
+		{
+			var calculator = new CurveFittedDistanceCalculator(0.42093, 6.9476, 0.54992);
+			Assert.Equal(0.42093 * Math.Pow(70.0 / 59, 6.9476) + 0.54992, calculator.CalculateDistance(-59, -70), 6);
+			Assert.Equal(Math.Pow(50.0 / 59, 10), calculator.CalculateDistance(-59, -50), 6);
+			Assert.Equal(-1.0, calculator.CalculateDistance(-59, 0));
+		}
+
+		[Fact]
+		public void ModelSpecificDistanceUsesTheFetchedFormulaOfTheMatchingModel()
+		{
+			var json = "{\"models\":[{\"coefficient1\":1.0,\"coefficient2\":2.0,\"coefficient3\":0.5,\"version\":\"9\",\"build_number\":\"PQ3A\",\"model\":\"Stand-in\",\"manufacturer\":\"Host\"}," +
+				"{\"coefficient1\":3.0,\"coefficient2\":1.0,\"coefficient3\":0.0,\"version\":\"1\",\"build_number\":\"X\",\"model\":\"Other\",\"manufacturer\":\"Else\",\"default\":true}]}";
+			var url = Serve(200, json, out var listener);
+			using (listener)
+			{
+				var calculator = new ModelSpecificDistanceCalculator(null, url);
+				Assert.Equal("Stand-in", calculator.Model.Model);
+				Assert.Equal(1.0 * Math.Pow(2, 2) + 0.5, calculator.CalculateDistance(-50, -100), 6);
+
+				var other = new ModelSpecificDistanceCalculator(null, url, new AndroidModel("1", "X", "Nothing known", "Nobody"));
+				Assert.Equal("Other", other.Model.Model);
+				Assert.Equal("Nothing known", other.RequestedModel.Model);
+			}
+		}
+
+		[Fact]
+		public void DistanceConfigFetcherKeepsTheResponseOrTheFailure()
+		{
+			var url = Serve(200, "{\"models\":[]}", out var ok);
+			using (ok)
+			{
+				var fetcher = new DistanceConfigFetcher(url, "tests");
+				fetcher.Request();
+				Assert.Equal(200, fetcher.ResponseCode);
+				Assert.Equal("{\"models\":[]}", fetcher.ResponseString);
+				Assert.Null(fetcher.Exception);
+			}
+			var missing = Serve(404, "", out var notFound);
+			using (notFound)
+			{
+				var fetcher = new DistanceConfigFetcher(missing, "tests");
+				fetcher.Request();
+				Assert.Equal(404, fetcher.ResponseCode);
+				Assert.Null(fetcher.ResponseString);
+				Assert.NotNull(fetcher.Exception);
+			}
+		}
+
+		[Fact]
+		public void RunningAverageTrimsTheExtremesAndDropsExpiredSamples()
+		{
+			RunningAverageRssiFilter.SetSampleExpirationMilliseconds(RunningAverageRssiFilter.DefaultSampleExpirationMilliseconds);
+			var filter = new RunningAverageRssiFilter();
+			Assert.True(filter.NoMeasurementsAvailable());
+			foreach (var rssi in new[] { -90, -60, -61, -62, -30 })
+				filter.AddMeasurement(new Java.Lang.Integer(rssi));
+			Assert.Equal(5, filter.MeasurementCount);
+			Assert.Equal(-61.0, filter.CalculateRssi(), 6);
+
+			Android.Device.Advance(RunningAverageRssiFilter.DefaultSampleExpirationMilliseconds + 1);
+			filter.AddMeasurement(new Java.Lang.Integer(-70));
+			Assert.Equal(-70.0, filter.CalculateRssi(), 6);
+			Assert.Equal(1, filter.MeasurementCount);
+		}
+
+		[Fact]
+		public void RegionStateEntersOnceAndExpiresAfterTheExitPeriod()
+		{
+			var state = new RegionMonitoringState(new Callback("raldatra.droid"));
+			Assert.True(state.MarkInside());
+			Assert.False(state.MarkInside());
+			Assert.True(state.Inside);
+			Assert.False(state.MarkOutsideIfExpired());
+			Android.Device.Advance(10001);
+			Assert.True(state.MarkOutsideIfExpired());
+			Assert.False(state.Inside);
+			Assert.False(state.MarkOutsideIfExpired());
+		}
+
+		[Fact]
+		public void ScanJobIdsCanBeOverridden()
+		{
+			var immediate = ScanJob.GetImmediateScanJobId(null);
+			Assert.NotEqual(immediate, ScanJob.GetPeriodicScanJobId(null));
+			ScanJob.SetOverrideImmediateScanJobId(42);
+			try { Assert.Equal(42, ScanJob.GetImmediateScanJobId(null)); }
+			finally { ScanJob.SetOverrideImmediateScanJobId(-1); }
+			Assert.Equal(immediate, ScanJob.GetImmediateScanJobId(null));
+		}
+
+		sealed class Updates : Java.Lang.Object, BluetoothCrashResolver.IUpdateNotifier
+		{
+			public int Count;
+			public void DataUpdated() => Count++;
+		}
+
+		[Fact]
+		public void CrashResolverCountsACrashAndFinishesRecoveryWhenDiscoveryEnds()
+		{
+			var context = new Android.Content.Context();
+			var resolver = new BluetoothCrashResolver(context);
+			var updates = new Updates();
+			resolver.SetUpdateNotifier(updates);
+			resolver.Start();
+			try
+			{
+				resolver.CrashDetected();
+				Assert.Equal(1, resolver.DetectedCrashCount);
+				Assert.Equal(1, resolver.RecoveryAttemptCount);
+				Assert.True(resolver.IsRecoveryInProgress);
+				Assert.Equal(1, updates.Count);
+
+				Android.Device.SendBroadcast(new Android.Content.Intent(Android.Bluetooth.BluetoothAdapter.ActionDiscoveryFinished));
+				Assert.False(resolver.IsRecoveryInProgress);
+				Assert.True(resolver.IsLastRecoverySucceeded);
+				Assert.Equal(2, updates.Count);
+			}
+			finally { resolver.Stop(); }
+		}
+	}
+}
