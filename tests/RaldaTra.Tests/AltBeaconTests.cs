@@ -3,7 +3,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Collections.Generic;
+using System.Linq;
 using AltBeaconOrg.Bluetooth;
+using AltBeaconOrg.BoundBeacon;
+using AltBeaconOrg.BoundBeacon.Startup;
 using AltBeaconOrg.BoundBeacon.Distance;
 using AltBeaconOrg.BoundBeacon.Service;
 using Xunit;
@@ -163,6 +167,55 @@ namespace RaldaTra.Tests
 				Assert.Equal(2, updates.Count);
 			}
 			finally { resolver.Stop(); }
+		}
+
+		/// <summary>An iBeacon advertisement as the host feeds it in.</summary>
+		internal static Android.Bluetooth.LE.ScanResult Advert(string uuid, int major, int minor, int rssi)
+		{
+			var record = new byte[] { 2, 1, 6, 26, 0xFF, 0x4C, 0, 2, 0x15 }
+				.Concat(Guid.Parse(uuid).ToString("N").Chunk(2).Select(c => Convert.ToByte(new string(c), 16)))
+				.Concat(new byte[] { (byte)(major >> 8), (byte)major, (byte)(minor >> 8), (byte)minor, unchecked((byte)-59) }).ToArray();
+			return new Android.Bluetooth.LE.ScanResult(new Android.Bluetooth.BluetoothDevice("00:11:22:33:44:55", "beacon"), rssi, record);
+		}
+
+		sealed class Listener : Java.Lang.Object, IBootstrapNotifier, IRangeNotifier, IBeaconConsumer
+		{
+			public List<string> Events = new List<string>();
+			public Android.Content.Context ApplicationContext { get; } = new Android.Content.Context();
+			public void DidEnterRegion(Region region) => Events.Add("enter " + region.Id1);
+			public void DidExitRegion(Region region) => Events.Add("exit " + region.Id1);
+			public void DidDetermineStateForRegion(int state, Region region) => Events.Add("state " + state);
+			public void DidRangeBeaconsInRegion(ICollection<Beacon> beacons, Region region) => Events.AddRange(beacons.Select(b => $"range {b.Id2.ToInt()} {b.Distance > 0}"));
+			public bool BindService(Android.Content.Intent intent, Android.Content.IServiceConnection connection, int flags) => true;
+			public void OnBeaconServiceConnect() => Events.Add("connected");
+			public void UnbindService(Android.Content.IServiceConnection connection) { }
+		}
+
+		[Fact]
+		public void AdvertsReachTheNotifiersThroughBeaconManagerAndRegionBootstrap()
+		{
+			const string uuid = "f7826da6-4fa2-4e98-8024-bc5b71e0893e";
+			var listener = new Listener();
+			var manager = BeaconManager.GetInstanceForApplication(listener.ApplicationContext);
+			manager.BeaconParsers.Add(new BeaconParser().SetBeaconLayout("m:2-3=0215,i:4-19,i:20-21,i:22-23,p:24-24"));
+			manager.AddRangeNotifier(listener);
+			var region = new Region(uuid, Identifier.FromUuid(Java.Util.UUID.FromString(uuid)), null, null);
+			var bootstrap = new RegionBootstrap(listener, new List<Region> { region });
+			manager.Bind(listener);
+			manager.StartRangingBeaconsInRegion(region);
+			try
+			{
+				Android.Bluetooth.LE.BluetoothLeScanner.Deliver(Advert(uuid, 7, 3, -70));
+				Android.Bluetooth.LE.BluetoothLeScanner.Deliver(Advert("00000000-0000-0000-0000-000000000001", 8, 3, -70));
+				Android.Device.Advance(10001);
+				Assert.Equal(new[] { "connected", "enter " + uuid, "state 1", "range 7 True", "exit " + uuid, "state 0" }, listener.Events);
+			}
+			finally
+			{
+				manager.StopRangingBeaconsInRegion(region);
+				bootstrap.RemoveRegion(region);
+				manager.Unbind(listener);
+			}
 		}
 	}
 }

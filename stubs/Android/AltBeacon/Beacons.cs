@@ -248,10 +248,10 @@ namespace Org.Altbeacon.Library.Startup
 		readonly object notifier;
 		readonly List<Region> regions;
 
-		public RegionBootstrap(object application, List<Region> regions)
+		public RegionBootstrap(object application, IEnumerable<object> regions)
 		{
 			notifier = application;
-			this.regions = regions.ToList();
+			this.regions = regions.Cast<Region>().ToList();
 			var context = (Android.Content.Context)Jvm.Call(application, "getApplicationContext", "()Landroid/content/Context;");
 			manager = BeaconManager.getInstanceForApplication(context);
 			manager.addMonitorNotifier(notifier);

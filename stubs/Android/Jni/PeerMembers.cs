@@ -241,4 +241,27 @@ namespace Android.Runtime
 		public static IntPtr ToLocalJniHandle(System.Collections.Generic.ICollection<T> items) =>
 			items == null ? IntPtr.Zero : Jvm.HandleOf(new System.Collections.Generic.List<object>(items.Select(i => Jvm.Resolve(((IJavaObject)i).Handle))));
 	}
+
+	/// <summary>A java.util.List seen as an IList whose changes go through to the Java-side list.</summary>
+	public sealed class JavaList<T> : System.Collections.ObjectModel.Collection<T> where T : class
+	{
+		readonly System.Collections.IList java;
+
+		JavaList(System.Collections.IList java) : base(java.Cast<object>().Select(o => global::Java.Lang.Object.GetObject<T>(Jvm.HandleOf(o), JniHandleOwnership.DoNotTransfer)).ToList())
+		{
+			this.java = java;
+		}
+
+		public static System.Collections.Generic.IList<T> FromJniHandle(IntPtr handle, JniHandleOwnership transfer) =>
+			handle == IntPtr.Zero ? null : new JavaList<T>((System.Collections.IList)Jvm.Resolve(handle));
+
+		public static IntPtr ToLocalJniHandle(System.Collections.Generic.IList<T> items) => JavaCollection<T>.ToLocalJniHandle(items);
+
+		static object JavaSide(T item) => item == null ? null : Jvm.Resolve(((IJavaObject)item).Handle);
+
+		protected override void InsertItem(int index, T item) { java.Insert(index, JavaSide(item)); base.InsertItem(index, item); }
+		protected override void SetItem(int index, T item) { java[index] = JavaSide(item); base.SetItem(index, item); }
+		protected override void RemoveItem(int index) { java.RemoveAt(index); base.RemoveItem(index); }
+		protected override void ClearItems() { java.Clear(); base.ClearItems(); }
+	}
 }
