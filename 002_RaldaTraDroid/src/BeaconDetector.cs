@@ -12,6 +12,7 @@ using Java.Util;
 using Xamarin.Forms;
 using Application = Android.App.Application;
 using Beacon = AltBeaconOrg.BoundBeacon.Beacon;
+using Region = AltBeaconOrg.BoundBeacon.Region;
 
 namespace RaldaTra.Droid
 {

@@ -67,6 +67,7 @@ namespace Android.Content
 		public const string NotificationService = "notification";
 		public const string AlarmService = "alarm";
 		public const string SensorService = "sensor";
+		public const string VibratorService = "vibrator";
 
 		public virtual string PackageName => Device.PackageName;
 		public virtual Context ApplicationContext => Application.Context;
@@ -76,6 +77,7 @@ namespace Android.Content
 		public ContentResolver ContentResolver { get; } = new ContentResolver();
 
 		public Java.Lang.Object GetSystemService(string name) => Device.Service(name);
+		public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => new SharedPreferences(name);
 
 		public void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => Device.Register(receiver, filter);
 		public void UnregisterReceiver(BroadcastReceiver receiver) => Device.Unregister(receiver);
@@ -120,11 +122,9 @@ namespace Android.Content.Res
 		public string Root { get; set; } = System.IO.Path.Combine(AppContext.BaseDirectory, "Assets");
 	}
 
-	public class DisplayMetrics { public float Density { get; set; } = 2.625f; }
-
 	public class Resources : Java.Lang.Object
 	{
-		public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
+		public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
 		public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.Drawable(id);
 		public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => new Android.Graphics.Drawables.Drawable(id);
 		public int GetIdentifier(string name, string type, string package) => Android.Views.View.IdOf(name);

@@ -36,6 +36,11 @@ namespace Android
 			[Context.PowerService] = () => new Android.OS.PowerManager(),
 			[Context.NotificationService] = () => new NotificationManager(),
 			[Context.AlarmService] = () => new AlarmManager(),
+			[Context.BluetoothService] = () => new Android.Bluetooth.BluetoothManager(),
+			[Context.SensorService] = () => new Android.Hardware.SensorManager(),
+			[Context.TelephonyService] = () => new Android.Telephony.TelephonyManager(),
+			[Context.VibratorService] = () => new Android.OS.Vibrator(),
+			[Context.InputMethodService] = () => new Android.Views.InputMethods.InputMethodManager(),
 		};
 
 		public static void Log(string line)

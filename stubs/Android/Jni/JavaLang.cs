@@ -105,6 +105,7 @@ namespace Java.Lang
 	public class RuntimeException : Exception { public RuntimeException(string message) : base(message) { } }
 	public class NullPointerException : RuntimeException { public NullPointerException(string message) : base(message) { } }
 	public class UnsupportedOperationException : RuntimeException { public UnsupportedOperationException(string message) : base(message) { } }
+	public class IllegalStateException : RuntimeException { public IllegalStateException(string message) : base(message) { } }
 	public class IllegalArgumentException : RuntimeException { public IllegalArgumentException(string message) : base(message) { } }
 	public class Error : Throwable { public Error(string message) : base(message) { } }
 	public class NoClassDefFoundError : Error { public NoClassDefFoundError(string message) : base(message) { } }
@@ -122,6 +123,7 @@ namespace Java.IO
 	public interface ISerializable : IJavaObject { }
 
 	public class IOException : Java.Lang.Exception { public IOException(string message) : base(message) { } }
+	public class FileNotFoundException : IOException { public FileNotFoundException(string message) : base(message) { } }
 
 	/// <summary>java.io.File over System.IO paths.</summary>
 	public class File : Java.Lang.Object
