@@ -48,11 +48,19 @@ namespace RaldaTra.Core
     /// </summary>
     public abstract class RaldaTraService : IRaldaTraService
     {
-        [Inject]
         public IApplicationMessaging ApplicationMessaging { get; set; }
 
-        [Inject]
         public ILogger Logger { get; set; }
+
+        /// <summary>
+        /// Method injection, since subclasses hide these properties under the same names.
+        /// </summary>
+        [Inject]
+        public void InjectRaldaTraService(IApplicationMessaging applicationMessaging, ILogger logger)
+        {
+            ApplicationMessaging = applicationMessaging;
+            Logger = logger;
+        }
 
         protected RaldaTraService(string name)
         {

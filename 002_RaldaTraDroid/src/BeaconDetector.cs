@@ -161,6 +161,15 @@ namespace RaldaTra.Droid
 
 		#region Private Methods
 		/// <summary>
+		/// A restart is needed when the distinct UUIDs asked for differ from the regions created last.
+		/// </summary>
+		bool RestartRequired(Core.Beacon[] beacons)
+		{
+			var uuids = (beacons ?? new Core.Beacon[0]).Select(b => b.Uuid).Distinct().OrderBy(u => u);
+			return !uuids.SequenceEqual(Regions.Select(r => r.UniqueId).OrderBy(u => u));
+		}
+
+		/// <summary>
 		/// Creats the beacon object, sets the extra layouts, and creates background object
 		/// </summary>
 		void InitializerAltBeaconObjects()

@@ -32,7 +32,7 @@ namespace RaldaTra.Droid
             var name = "Default";
             // The id is the package name plus the lowercased name, e.g. "<package>.default".
             // Notifications must be posted with exactly this id.
-            var id = $"{global::Android.App.Application.Context.PackageName}.{name.ToLower()}";
+            var id = $"{(global::Android.App.Application.Context.PackageName)}.{name.ToLower()}";
             var channel = new NotificationChannel(id, name, NotificationImportance.High);
             channel.EnableLights(true);
             channel.EnableVibration(true);
@@ -49,7 +49,7 @@ namespace RaldaTra.Droid
         private void CreateServiceChannel()
         {
             var name = "Service";
-            var id = $"{global::Android.App.Application.Context.PackageName}.{name.ToLower()}";
+            var id = $"{(global::Android.App.Application.Context.PackageName)}.{name.ToLower()}";
             // Min importance shows no status bar icon and makes no sound, suited to ongoing
             // service notifications.
             var channel = new NotificationChannel(id, name, NotificationImportance.Min);

@@ -32,6 +32,20 @@ namespace RaldaTra.Droid
 
         private Dictionary<MovementDetectorSensitivity, double> SensitivityValues { get; set; }
 
+        public MovementDetector()
+        {
+            var context = global::Android.App.Application.Context;
+            SensorManager = (SensorManager)context.GetSystemService(Context.SensorService);
+            WakeLock = ((PowerManager)context.GetSystemService(Context.PowerService)).NewWakeLock(WakeLockFlags.Partial, "MovementDetector");
+            // The threshold in m/s² that one axis must move: the higher the sensitivity, the smaller it is.
+            SensitivityValues = new Dictionary<MovementDetectorSensitivity, double>
+            {
+                [MovementDetectorSensitivity.Low] = 3.0,
+                [MovementDetectorSensitivity.Medium] = 1.5,
+                [MovementDetectorSensitivity.High] = 0.75
+            };
+        }
+
         public void Start()
         {
             // -99 marks "no reading yet", so the first event after Start sets a new baseline.

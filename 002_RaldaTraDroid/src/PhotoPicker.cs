@@ -89,7 +89,7 @@ namespace RaldaTra.Droid
 
                 if ((int)global::Android.OS.Build.VERSION.SdkInt >= 24)
                 {
-                    intent.PutExtra(MediaStore.ExtraOutput, global::Android.Support.V4.Content.FileProvider.GetUriForFile(MainActivity, $"{global::Android.App.Application.Context.PackageName}.fileprovider", TempFile));
+                    intent.PutExtra(MediaStore.ExtraOutput, global::Android.Support.V4.Content.FileProvider.GetUriForFile(MainActivity, $"{(global::Android.App.Application.Context.PackageName)}.fileprovider", TempFile));
                 }
                 else
                 {

@@ -14,6 +14,13 @@ namespace RaldaTra.Core.Controls
     }
 
     /// <summary>
+    /// An entry drawn with rounded corners.
+    /// </summary>
+    public class RoundedEntry : Entry
+    {
+    }
+
+    /// <summary>
     /// A map that draws its RouteCoordinates as a route.
     /// </summary>
     public class BindableMap : Map

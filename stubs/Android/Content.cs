@@ -103,6 +103,7 @@ namespace Android.Content.PM
 	public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400, UiMode = 0x200, Locale = 0x4 }
 
 	public enum Permission { Granted = 0, Denied = -1 }
+	public enum LaunchMode { Multiple = 0, SingleTop = 1 }
 
 	public class PackageManager : Java.Lang.Object
 	{
@@ -240,6 +241,7 @@ namespace Android.App
 		public string Label { get; set; }
 		public string Icon { get; set; }
 		public bool NoHistory { get; set; }
+		public Android.Content.PM.LaunchMode LaunchMode { get; set; }
 		public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
 	}
 
@@ -286,6 +288,7 @@ namespace Android.App
 		protected virtual void OnCreate(Bundle savedInstanceState) { }
 		protected virtual void OnResume() { }
 		protected virtual void OnPause() { }
+		protected virtual void OnNewIntent(Intent intent) { }
 		protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
 		public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
 
@@ -301,6 +304,7 @@ namespace Android.App
 
 		internal void Create(Bundle state) => OnCreate(state);
 		internal void Resume() => OnResume();
+		internal void NewIntent(Intent intent) { Intent = intent; OnNewIntent(intent); }
 		internal void Result(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 	}
 

@@ -129,8 +129,20 @@ namespace Android
 			lock (running) return running.ContainsKey(service);
 		}
 
+		/// <summary>A single-top activity that is on top takes the intent instead of a new instance.</summary>
 		public static void StartActivity(Intent intent, Context from)
 		{
+			if (intent.Component == null)
+			{
+				Log($"activity started: {intent.Action} {intent.Data} [{string.Join(", ", intent.Extras.Keys)}]");
+				return;
+			}
+			if (CurrentActivity?.GetType() == intent.Component && intent.Component.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == Android.Content.PM.LaunchMode.SingleTop)
+			{
+				Log($"activity new intent: {intent.Component.Name}");
+				CurrentActivity.NewIntent(intent);
+				return;
+			}
 			var activity = (Activity)Activator.CreateInstance(intent.Component);
 			activity.Intent = intent;
 			CurrentActivity = activity;

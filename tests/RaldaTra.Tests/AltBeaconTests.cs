@@ -169,15 +169,6 @@ namespace RaldaTra.Tests
 			finally { resolver.Stop(); }
 		}
 
-		/// <summary>An iBeacon advertisement as the host feeds it in.</summary>
-		internal static Android.Bluetooth.LE.ScanResult Advert(string uuid, int major, int minor, int rssi)
-		{
-			var record = new byte[] { 2, 1, 6, 26, 0xFF, 0x4C, 0, 2, 0x15 }
-				.Concat(Guid.Parse(uuid).ToString("N").Chunk(2).Select(c => Convert.ToByte(new string(c), 16)))
-				.Concat(new byte[] { (byte)(major >> 8), (byte)major, (byte)(minor >> 8), (byte)minor, unchecked((byte)-59) }).ToArray();
-			return new Android.Bluetooth.LE.ScanResult(new Android.Bluetooth.BluetoothDevice("00:11:22:33:44:55", "beacon"), rssi, record);
-		}
-
 		sealed class Listener : Java.Lang.Object, IBootstrapNotifier, IRangeNotifier, IBeaconConsumer
 		{
 			public List<string> Events = new List<string>();
@@ -205,8 +196,8 @@ namespace RaldaTra.Tests
 			manager.StartRangingBeaconsInRegion(region);
 			try
 			{
-				Android.Bluetooth.LE.BluetoothLeScanner.Deliver(Advert(uuid, 7, 3, -70));
-				Android.Bluetooth.LE.BluetoothLeScanner.Deliver(Advert("00000000-0000-0000-0000-000000000001", 8, 3, -70));
+				Android.Bluetooth.LE.BluetoothLeScanner.Deliver(AndroidHost.Host.Advert(uuid, 7, 3, -70));
+				Android.Bluetooth.LE.BluetoothLeScanner.Deliver(AndroidHost.Host.Advert("00000000-0000-0000-0000-000000000001", 8, 3, -70));
 				Android.Device.Advance(10001);
 				Assert.Equal(new[] { "connected", "enter " + uuid, "state 1", "range 7 True", "exit " + uuid, "state 0" }, listener.Events);
 			}
