@@ -114,6 +114,43 @@ namespace RaldaTra.Tests
 			Assert.Equal(1, filter.MeasurementCount);
 		}
 
+		sealed class LastValueFilter : Java.Lang.Object, IRssiFilter
+		{
+			int? last;
+			public int MeasurementCount => last == null ? 0 : 1;
+			public void AddMeasurement(Java.Lang.Integer rssi) => last = rssi.IntValue();
+			public double CalculateRssi() => last ?? 0;
+			public bool NoMeasurementsAvailable() => last == null;
+		}
+
+		[Fact]
+		public void JavaCallsAFilterImplementedInCSharp()
+		{
+			var filter = new LastValueFilter();
+			Java.Interop.Jvm.Call(filter, "addMeasurement", "(Ljava/lang/Integer;)V", new Java.Lang.Integer(-64));
+			Assert.Equal(-64.0, Java.Interop.Jvm.Call(filter, "calculateRssi", "()D"));
+			Assert.Equal(1, Java.Interop.Jvm.Call(filter, "getMeasurementCount", "()I"));
+
+			var javaFilter = Java.Lang.Object.GetObject<IRssiFilter>(new RunningAverageRssiFilter().Handle, Android.Runtime.JniHandleOwnership.DoNotTransfer);
+			javaFilter.AddMeasurement(new Java.Lang.Integer(-70));
+			Assert.Equal(1, javaFilter.MeasurementCount);
+		}
+
+		[Fact]
+		public void IdentifiersAreEqualAsOnTheJavaSide()
+		{
+			var uuid = Java.Util.UUID.FromString("f7826da6-4fa2-4e98-8024-bc5b71e0893e");
+			Assert.Equal(Identifier.FromUuid(uuid), Identifier.FromUuid(uuid));
+			Assert.Equal(Identifier.FromInt(1).GetHashCode(), Identifier.FromInt(1).GetHashCode());
+			Assert.NotEqual(Identifier.FromInt(1), Identifier.FromInt(2));
+		}
+
+		[Fact]
+		public void AJavaConstructorErrorIsCaughtAsTheJavaException()
+		{
+			Assert.Throws<Java.Lang.NullPointerException>(() => new Region(null, null, null, null));
+		}
+
 		[Fact]
 		public void RegionStateEntersOnceAndExpiresAfterTheExitPeriod()
 		{

@@ -58,11 +58,24 @@ namespace Java.Lang
 			catch (TargetInvocationException e) { throw e.InnerException; }
 		}
 
-		public override string ToString()
+		/// <summary>The Java-side object behind the handle, or null when the peer stands for itself.</summary>
+		object JavaSide()
 		{
 			var target = Handle == IntPtr.Zero ? null : Jvm.Resolve(Handle);
-			return target == null || target == this ? base.ToString() : target.ToString();
+			return target == this ? null : target;
 		}
+
+		public override string ToString() => JavaSide()?.ToString() ?? base.ToString();
+
+		/// <summary>Java's equals: two peers of Java-side objects compare those objects.</summary>
+		public override bool Equals(object obj)
+		{
+			var target = JavaSide();
+			if (target == null) return base.Equals(obj);
+			return obj is Object other && target.Equals(other.JavaSide());
+		}
+
+		public override int GetHashCode() => JavaSide()?.GetHashCode() ?? base.GetHashCode();
 
 		public static implicit operator Object(string value) => new String(value);
 	}

@@ -170,7 +170,8 @@ namespace Java.Interop
 			var type = FindClass(jniName) ?? throw new Java.Lang.NoClassDefFoundError(jniName);
 			var ctor = type.GetConstructors().FirstOrDefault(c => Fits(c.GetParameters(), args, signature))
 				?? throw new Java.Lang.NoSuchMethodError($"{jniName}.<init>{signature}");
-			return ctor.Invoke(args);
+			try { return ctor.Invoke(args); }
+			catch (TargetInvocationException e) { throw e.InnerException; }
 		}
 
 		/// <summary>Calls a Java-side method, or a managed peer's handler when the target is managed.</summary>

@@ -224,6 +224,7 @@ namespace Android.Runtime
 		public static double CallDoubleMethod(IntPtr handle, IntPtr methodId, JValue* args) => (double)Call(handle, methodId, args);
 		public static void CallVoidMethod(IntPtr handle, IntPtr methodId) => Call(handle, methodId, null);
 		public static void CallVoidMethod(IntPtr handle, IntPtr methodId, JValue* args) => Call(handle, methodId, args);
+		public static int CallIntMethod(IntPtr handle, IntPtr methodId) => (int)Call(handle, methodId, null);
 		public static bool CallBooleanMethod(IntPtr handle, IntPtr methodId, JValue* args) => (bool)Call(handle, methodId, args);
 		public static IntPtr CallObjectMethod(IntPtr handle, IntPtr methodId, JValue* args) => Jvm.HandleOf(Call(handle, methodId, args));
 	}
