@@ -72,6 +72,7 @@ namespace RaldaTra.Droid
 			// Regions are removed from the bootstrap before the list is rebuilt, because
 			// CreateRegions clears Regions and the old ones could no longer be removed.
 			StopMonitoringRegions();
+			Regions.Clear();
 
 			if (CurrentRegion != null) BeaconManager.StopRangingBeaconsInRegion(CurrentRegion);
 

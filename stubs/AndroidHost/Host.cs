@@ -58,7 +58,7 @@ namespace AndroidHost
 			buttonManager.Initialize();
 		}
 
-		/// <summary>Carries out one event line; a malformed one is answered with what is wrong.</summary>
+		/// <summary>Carries out one event line; one that fails is answered with what went wrong.</summary>
 		public static string Run(string line)
 		{
 			var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -70,9 +70,12 @@ namespace AndroidHost
 				BluetoothGatt.Settle();
 				return answer;
 			}
-			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+			catch (Exception e)
 			{
-				return $"malformed event: {line} ({e.Message})";
+				var cause = e.GetBaseException();
+				return cause is IndexOutOfRangeException || cause is FormatException || cause is ArgumentException
+					? $"malformed event: {line} ({cause.Message})"
+					: $"event failed: {line} ({cause.GetType().Name}: {cause.Message})";
 			}
 		}
 

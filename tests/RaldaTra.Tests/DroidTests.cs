@@ -132,11 +132,25 @@ namespace RaldaTra.Tests
 			const string uuid = "f7826da6-4fa2-4e98-8024-bc5b71e0893e";
 			try
 			{
-				var log = Run($"beacons {uuid} not-a-uuid", $"advert {uuid} 7 3 -70");
+				var log = Run($"beacons {uuid} not-a-uuid", $"advert {uuid} 1 11 -55", $"advert {uuid} 1 10 -80", "wait 1100");
 				Assert.Contains($"beacon region entered: {uuid}", log);
-				Assert.Contains($"nearest beacon: {uuid} 7 3", log);
-				Assert.DoesNotContain(Run($"advert {uuid} 7 3 -70"), l => l.StartsWith("nearest"));
+				Assert.Equal(new[] { $"nearest beacon: {uuid} 1 11" }, log.Where(l => l.StartsWith("nearest")));
+				Assert.DoesNotContain(Run($"advert {uuid} 1 11 -55", "wait 1100"), l => l.StartsWith("nearest"));
 				Assert.Contains($"beacon region left: {uuid}", Run("wait 10001"));
+			}
+			finally
+			{
+				Run("beacons");
+			}
+		}
+
+		[Fact]
+		public void BeaconDetectionStartsAgainAfterAnEmptyStart()
+		{
+			const string uuid = "f7826da6-4fa2-4e98-8024-bc5b71e0893e";
+			try
+			{
+				Assert.Contains($"beacon region entered: {uuid}", Run($"beacons {uuid}", "beacons", $"beacons {uuid}", $"advert {uuid} 7 3 -70"));
 			}
 			finally
 			{

@@ -161,7 +161,8 @@ namespace Org.Altbeacon.Library
 		internal object DistanceCalculator { get; set; }
 		readonly Android.Content.Context context;
 		ScanDataProcessor processor;
-		long backgroundBetweenScanPeriod = 300000, backgroundScanPeriod = 10000;
+		const long ForegroundScanPeriod = 1100;
+		long backgroundBetweenScanPeriod = 300000, backgroundScanPeriod = 10000, cycleStart;
 		bool scheduledScanJobs = true;
 
 		BeaconManager(Android.Content.Context context)
@@ -192,6 +193,7 @@ namespace Org.Altbeacon.Library
 			if (processor == null)
 			{
 				processor = new ScanDataProcessor(null, new ScanState(context));
+				cycleStart = Android.OS.SystemClock.ElapsedRealtime();
 				Android.Bluetooth.LE.BluetoothLeScanner.Listen(OnScanResult);
 				Android.Device.Ticked += OnTick;
 			}
@@ -208,13 +210,15 @@ namespace Org.Altbeacon.Library
 
 		public bool isBound(object consumer) => consumers.Contains(consumer);
 
-		void OnScanResult(Android.Bluetooth.LE.ScanResult result)
-		{
-			processor?.process(result);
-			processor?.onCycleEnd();
-		}
+		void OnScanResult(Android.Bluetooth.LE.ScanResult result) => processor?.process(result);
 
-		void OnTick() => processor?.onCycleEnd();
+		/// <summary>A scan cycle collects what is heard until its period has passed on the device clock.</summary>
+		void OnTick()
+		{
+			if (processor == null || Android.OS.SystemClock.ElapsedRealtime() - cycleStart < ForegroundScanPeriod) return;
+			cycleStart = Android.OS.SystemClock.ElapsedRealtime();
+			processor.onCycleEnd();
+		}
 
 		public void startRangingBeaconsInRegion(Region region) { if (!Ranged.ContainsKey(region)) Ranged[region] = new List<Beacon>(); }
 		public void stopRangingBeaconsInRegion(Region region) => Ranged.Remove(region);

@@ -129,17 +129,18 @@ namespace Org.Altbeacon.Library.Service
 			if (scanResult is Android.Bluetooth.LE.ScanResult result) process(result);
 		}
 
+		/// <summary>Reports what each ranged region heard in the cycle, then leaves the regions not heard for the exit period.</summary>
 		public void onCycleEnd()
 		{
-			foreach (var m in state.Monitored.ToList())
-				if (m.Value.markOutsideIfExpired())
-					state.Manager.NotifyMonitor(m.Key, false);
 			foreach (var r in state.Ranged.ToList())
 			{
 				var seen = r.Value.ToList();
 				r.Value.Clear();
 				state.Manager.NotifyRange(seen, r.Key);
 			}
+			foreach (var m in state.Monitored.ToList())
+				if (m.Value.markOutsideIfExpired())
+					state.Manager.NotifyMonitor(m.Key, false);
 		}
 	}
 
