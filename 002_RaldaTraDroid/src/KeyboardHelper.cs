@@ -14,8 +14,8 @@ namespace RaldaTra.Droid
     {
         public void HideKeyboard()
         {
-            // Acts only when the context is an Activity. Otherwise nothing happens.
-            var context = Android.App.Application.Context;
+            // Acts on the activity that the Forms app runs in; the application context is never one.
+            var context = Xamarin.Forms.Platform.Android.Forms.Context;
             var inputMethodManager = context.GetSystemService(Context.InputMethodService) as InputMethodManager;
             if (inputMethodManager != null && context is Android.App.Activity)
             {

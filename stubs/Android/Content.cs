@@ -274,13 +274,28 @@ namespace Android.App
 
 	public class Window : Java.Lang.Object
 	{
-		public Android.Views.View DecorView { get; } = new Android.Views.View(null);
+		Android.Views.SoftInput softInputMode;
+		public Android.Views.View DecorView { get; } = new Decor();
+
+		public void SetSoftInputMode(Android.Views.SoftInput mode)
+		{
+			if (mode == softInputMode) return;
+			softInputMode = mode;
+			Device.Log($"window soft input mode: {mode}");
+		}
+
+		/// <summary>The window's top view, whose token its views carry.</summary>
+		sealed class Decor : Android.Views.ViewGroup, Android.OS.IBinder
+		{
+			public Decor() : base(null) { }
+			public override Android.OS.IBinder WindowToken => this;
+		}
 	}
 
 	public class Activity : ContextWrapper
 	{
 		public Intent Intent { get; set; }
-		public Android.Views.View CurrentFocus { get; set; }
+		public Android.Views.View CurrentFocus => Window.DecorView.FindFocus();
 		public Window Window { get; } = new Window();
 		public bool IsFinishing { get; private set; }
 		public override string PackageName => Application.Context?.PackageName ?? Device.PackageName;

@@ -41,6 +41,11 @@ namespace Xamarin.Forms.Platform.Android
 			if (IsInitialized) return;
 			Device.PlatformServices = new AndroidPlatformServices();
 			DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
+			// Every core element has its platform renderer; the app's ExportRenderer attributes replace these.
+			Registrar.Registered.Register(typeof(Label), typeof(LabelRenderer));
+			Registrar.Registered.Register(typeof(Entry), typeof(EntryRenderer));
+			Registrar.Registered.Register(typeof(WebView), typeof(WebViewRenderer));
+			Registrar.Registered.Register(typeof(Maps.Map), typeof(Maps.Android.MapRenderer));
 			Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute), typeof(ExportCellAttribute) });
 			IsInitialized = true;
 		}
@@ -74,7 +79,21 @@ namespace Xamarin.Forms.Platform.Android
 	public class FormsAppCompatActivity : global::Android.App.Activity
 	{
 		public Application Application { get; private set; }
-		protected void LoadApplication(Application application) => Application = application;
+
+		/// <summary>Runs the Forms app; its soft input setting goes to this activity's window, now and whenever it changes.</summary>
+		protected void LoadApplication(Application application)
+		{
+			Application = application;
+			application.PropertyChanged += (s, e) =>
+			{
+				if (e.PropertyName == PlatformConfiguration.AndroidSpecific.Application.WindowSoftInputModeAdjustProperty.PropertyName) SetSoftInputMode();
+			};
+			SetSoftInputMode();
+		}
+
+		void SetSoftInputMode() =>
+			Window.SetSoftInputMode(PlatformConfiguration.AndroidSpecific.Application.GetWindowSoftInputModeAdjust(Application) == PlatformConfiguration.AndroidSpecific.WindowSoftInputModeAdjust.Resize
+				? global::Android.Views.SoftInput.AdjustResize : global::Android.Views.SoftInput.AdjustPan);
 	}
 
 	public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element

@@ -11,6 +11,7 @@ namespace Android.Views
 	[Flags]
 	public enum GravityFlags { CenterVertical = 16 }
 	public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
+	public enum SoftInput { AdjustUnspecified = 0, AdjustResize = 16, AdjustPan = 32 }
 
 	public class MotionEvent : Java.Lang.Object
 	{
@@ -30,7 +31,9 @@ namespace Android.Views
 		public Android.Content.Context Context { get; }
 		public Android.Content.Res.Resources Resources => Context?.Resources ?? new Android.Content.Res.Resources();
 		public int Id { get; set; }
-		public Android.OS.IBinder WindowToken { get; }
+		internal ViewGroup Parent { get; set; }
+		/// <summary>The token of the window that the view is attached to, or null while it is in none.</summary>
+		public virtual Android.OS.IBinder WindowToken => Parent?.WindowToken;
 		public Color BackgroundColor { get; private set; }
 		public Android.Graphics.Drawables.Drawable Background { get; set; }
 		public int[] Padding { get; private set; } = new int[4];
@@ -51,7 +54,8 @@ namespace Android.Views
 
 		public void SetBackgroundColor(Color color) => BackgroundColor = color;
 		public void SetPadding(int left, int top, int right, int bottom) => Padding = new[] { left, top, right, bottom };
-		public void ClearFocus() => HasFocus = false;
+		public virtual void ClearFocus() => HasFocus = false;
+		public virtual View FindFocus() => HasFocus ? this : null;
 		public virtual View FindViewById(int id) => id != 0 && Id == id ? this : null;
 
 		public bool DispatchTouchEvent(MotionEvent e)
@@ -87,8 +91,21 @@ namespace Android.Views
 	{
 		public ViewGroup(Android.Content.Context context) : base(context) { }
 		public List<View> Children { get; } = new List<View>();
-		public void AddView(View child) => Children.Add(child);
+		public void AddView(View child)
+		{
+			child.Parent = this;
+			Children.Add(child);
+		}
+
 		public override View FindViewById(int id) => base.FindViewById(id) ?? Children.Select(c => c.FindViewById(id)).FirstOrDefault(v => v != null);
+		public override View FindFocus() => base.FindFocus() ?? Children.Select(c => c.FindFocus()).FirstOrDefault(v => v != null);
+
+		/// <summary>Clears the focus of the view in this tree that has it.</summary>
+		public override void ClearFocus()
+		{
+			base.ClearFocus();
+			foreach (var c in Children) c.ClearFocus();
+		}
 	}
 
 	/// <summary>Finds a fling between a down and an up event from their distance and time.</summary>
@@ -135,10 +152,12 @@ namespace Android.Views.InputMethods
 
 	public class InputMethodManager : Java.Lang.Object
 	{
+		/// <summary>Hides the keyboard of a window; with no window token there is none to hide.</summary>
 		public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags)
 		{
+			if (windowToken == null) return false;
 			Device.Log("keyboard hidden");
-			return windowToken != null;
+			return true;
 		}
 	}
 }

@@ -27,6 +27,7 @@ namespace AndroidHost
 		static IVAlrtButtonManager buttonManager;
 		static IAudioPlayer player;
 		static System.Threading.Tasks.Task<byte[]> photo;
+		static Xamarin.Forms.Platform.Android.EntryRenderer entry;
 		static bool started;
 
 		public static T Get<T>() => App.Container.Get<T>();
@@ -225,6 +226,26 @@ namespace AndroidHost
 				return photo.Result == null ? "no photo" : $"photo of {photo.Result.Length} bytes";
 			};
 			commands["resize"] = a => $"resized to {Get<IImageHelper>().Resize(File.ReadAllBytes(a[0]), int.Parse(a[1]), int.Parse(a[2])).Length} bytes of PNG";
+			commands["keyboard"] = a =>
+			{
+				var keyboard = Get<IKeyboardHelper>();
+				if (a[0] == "resize") keyboard.SetAndroidSoftInputModeToResize();
+				else if (a[0] == "pan") keyboard.SetAndroidSoftInputModeToPan();
+				else if (a[0] != "hide") throw new ArgumentException("hide, resize or pan");
+				else
+				{
+					// A page's entry, in the activity's window, takes the focus as a tap would give it.
+					if (entry == null)
+					{
+						entry = (Xamarin.Forms.Platform.Android.EntryRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(new Xamarin.Forms.Entry(), Device.CurrentActivity);
+						((Android.Views.ViewGroup)Device.CurrentActivity.Window.DecorView).AddView(entry);
+					}
+					entry.Control.HasFocus = true;
+					keyboard.HideKeyboard();
+					return $"entry focused: {entry.Control.HasFocus}";
+				}
+				return null;
+			};
 			commands["v2settings"] = a =>
 			{
 				var service = Get<IV2UserSettingsService>();

@@ -15,7 +15,6 @@ using RaldaTra.Core.Factories;
 using RaldaTra.Core.Helpers;
 using RaldaTra.Droid;
 using SkiaSharp;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xunit;
 using Application = Android.App.Application;
 using Platform = Xamarin.Forms.Platform.Android.Platform;
@@ -292,14 +291,19 @@ namespace RaldaTra.Tests
 		}
 
 		[Fact]
-		public void KeyboardHelperSetsTheSoftInputMode()
+		public void KeyboardHelperHidesTheKeyboardAndSetsTheWindowsSoftInputMode()
 		{
-			Get<IKeyboardHelper>().SetAndroidSoftInputModeToResize();
-			Assert.Equal(WindowSoftInputModeAdjust.Resize, Xamarin.Forms.Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>().GetWindowSoftInputModeAdjust());
-			Get<IKeyboardHelper>().SetAndroidSoftInputModeToPan();
-			Assert.Equal(WindowSoftInputModeAdjust.Pan, Xamarin.Forms.Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>().GetWindowSoftInputModeAdjust());
-			// The application context is no activity, so hiding does nothing.
-			Assert.Empty(Logged(Get<IKeyboardHelper>().HideKeyboard));
+			Assert.Equal(new[] { "keyboard hidden", "entry focused: False", "window soft input mode: AdjustResize", "window soft input mode: AdjustPan" },
+				Run("keyboard hide", "keyboard resize", "keyboard pan"));
+		}
+
+		[Fact]
+		public void EffectsAttachToAPlainEntry()
+		{
+			var entry = new Xamarin.Forms.Entry();
+			var renderer = (Xamarin.Forms.Platform.Android.EntryRenderer)Platform.CreateRendererWithContext(entry, Context);
+			entry.Effects.Add(Xamarin.Forms.Effect.Resolve("RaldaTra.DisableAutocorrectEffect"));
+			Assert.True(renderer.Control.InputType.HasFlag(Android.Text.InputTypes.TextFlagNoSuggestions));
 		}
 
 		[Fact]
