@@ -126,10 +126,41 @@ namespace Android.Content.Res
 	public class Resources : Java.Lang.Object
 	{
 		public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
-		public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.Drawable(id);
-		public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => new Android.Graphics.Drawables.Drawable(id);
+		public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.Drawable(Find(id));
+		public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => new Android.Graphics.Drawables.Drawable(Find(id));
 		public int GetIdentifier(string name, string type, string package) => Android.Views.View.IdOf(name);
 		public class Theme { }
+
+		public class NotFoundException : Java.Lang.RuntimeException { public NotFoundException(string message) : base(message) { } }
+
+		/// <summary>An id of the app's Resource class whose file exists; any other id is an error, as on Android.</summary>
+		static int Find(int id)
+		{
+			var field = Device.Apps.Select(a => a.GetType(a.GetName().Name + ".Resource")).Where(t => t != null)
+				.SelectMany(t => t.GetNestedTypes()).SelectMany(t => t.GetFields())
+				.FirstOrDefault(f => f.IsLiteral && f.GetRawConstantValue() is int value && value == id)
+				?? throw new NotFoundException($"Resource ID #0x{id:x}");
+			Reference($"@{field.DeclaringType.Name.ToLowerInvariant()}/{field.Name}");
+			return id;
+		}
+
+		/// <summary>
+		/// The file that "@type/name" names under the app's Resources folder: a style in a values file,
+		/// anything else a file of that name in a folder of its type (names fold to lower case, as the build folds them).
+		/// </summary>
+		public static string Reference(string reference)
+		{
+			var parts = reference.TrimStart('@').Split('/');
+			var root = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+			var folder = parts[0] == "style" ? "values" : parts[0];
+			var files = System.IO.Directory.Exists(root)
+				? System.IO.Directory.GetDirectories(root).Where(d => System.IO.Path.GetFileName(d).Split('-')[0] == folder).SelectMany(System.IO.Directory.GetFiles)
+				: Enumerable.Empty<string>();
+			return files.FirstOrDefault(f => parts[0] == "style"
+					? System.Xml.Linq.XDocument.Load(f).Root.Elements("style").Any(s => (string)s.Attribute("name") == parts[1])
+					: string.Equals(System.IO.Path.GetFileNameWithoutExtension(f), parts[1], StringComparison.OrdinalIgnoreCase))
+				?? throw new NotFoundException(reference);
+		}
 	}
 }
 

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using Android.App;
 using Android.Content;
 
@@ -16,13 +17,24 @@ namespace Android
 		static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(BroadcastReceiver, IntentFilter)>();
 		static readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object>();
 		static readonly Dictionary<Type, Service> running = new Dictionary<Type, Service>();
-		static (Activity Caller, int Code)? pendingResult;
+		static (Activity Caller, int Code, Intent Intent)? pendingResult;
+		static XDocument manifest;
 		static int startId;
 
 		/// <summary>Where the log goes; the host prints it, tests read <see cref="Journal"/>.</summary>
 		public static TextWriter Output { get; set; } = Console.Out;
 		public static List<string> Journal { get; } = new List<string>();
-		public static string PackageName { get; set; } = "raldatra.droid";
+		/// <summary>The app's manifest, beside the running program as its build copies it; null where no app is installed.</summary>
+		public static XDocument Manifest
+		{
+			get
+			{
+				var path = Path.Combine(AppContext.BaseDirectory, "Properties", "AndroidManifest.xml");
+				return manifest ??= File.Exists(path) ? XDocument.Load(path) : null;
+			}
+		}
+
+		public static string PackageName => (string)Manifest?.Root.Attribute("package");
 		public static Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager();
 		public static string FilesDir { get; set; } = Path.Combine(Path.GetTempPath(), "raldatra-device");
 		public static long ElapsedRealtime { get; private set; } = 60000;
@@ -143,6 +155,8 @@ namespace Android
 				CurrentActivity.NewIntent(intent);
 				return;
 			}
+			var theme = intent.Component.GetCustomAttribute<ActivityAttribute>()?.Theme;
+			if (theme != null) Android.Content.Res.Resources.Reference(theme);
 			var activity = (Activity)Activator.CreateInstance(intent.Component);
 			activity.Intent = intent;
 			CurrentActivity = activity;
@@ -153,14 +167,17 @@ namespace Android
 
 		public static void StartActivityForResult(Activity caller, Intent intent, int requestCode)
 		{
-			pendingResult = (caller, requestCode);
+			pendingResult = (caller, requestCode, intent);
 			Log($"activity for result {requestCode}: {intent.Action}");
 		}
+
+		/// <summary>The intent of the activity that was opened for a result and has not ended.</summary>
+		public static Intent PendingResultIntent => pendingResult?.Intent;
 
 		/// <summary>The activity opened for a result ends with this result.</summary>
 		public static bool DeliverResult(Result result, Intent data)
 		{
-			if (pendingResult is not var (caller, code)) return false;
+			if (pendingResult is not var (caller, code, _)) return false;
 			pendingResult = null;
 			caller.Result(code, result, data);
 			return true;

@@ -328,16 +328,31 @@ namespace Android.Support.V4.Content
 			context.PackageManager.GrantedPermissions.Contains(permission) ? Android.Content.PM.Permission.Granted : Android.Content.PM.Permission.Denied;
 	}
 
-	/// <summary>Hands out content URIs for files; the camera that the host plays writes through them.</summary>
+	/// <summary>
+	/// Hands out content URIs for files, for the provider that the manifest declares with the paths of
+	/// its meta-data; the camera that the host plays writes through them.
+	/// </summary>
 	public static class FileProvider
 	{
+		static readonly System.Xml.Linq.XNamespace Ns = "http://schemas.android.com/apk/res/android";
 		public static Dictionary<string, Java.IO.File> Shared { get; } = new Dictionary<string, Java.IO.File>();
 
 		public static Android.Net.Uri GetUriForFile(Android.Content.Context context, string authority, Java.IO.File file)
 		{
-			var uri = Android.Net.Uri.Parse($"content://{authority}/files/{System.IO.Path.GetFileName(file.Path)}");
-			lock (Shared) Shared[uri.ToString()] = file;
-			return uri;
+			var provider = Device.Manifest?.Descendants("provider").FirstOrDefault(p => ((string)p.Attribute(Ns + "authorities"))?.Split(';').Contains(authority) == true)
+				?? throw new Java.Lang.IllegalArgumentException($"Couldn't find meta-data for provider with authority {authority}");
+			var paths = System.Xml.Linq.XDocument.Load(Android.Content.Res.Resources.Reference((string)provider.Element("meta-data").Attribute(Ns + "resource")));
+			var full = System.IO.Path.GetFullPath(file.Path);
+			// Only app-specific external storage has a root here: GetExternalFilesDir lies under Device.FilesDir.
+			foreach (var root in paths.Root.Elements("external-files-path"))
+			{
+				var dir = System.IO.Path.GetFullPath(System.IO.Path.Combine(Device.FilesDir, (string)root.Attribute("path") ?? ""));
+				if (!full.StartsWith(dir + System.IO.Path.DirectorySeparatorChar)) continue;
+				var uri = Android.Net.Uri.Parse($"content://{authority}/{(string)root.Attribute("name")}/{System.IO.Path.GetRelativePath(dir, full)}");
+				lock (Shared) Shared[uri.ToString()] = file;
+				return uri;
+			}
+			throw new Java.Lang.IllegalArgumentException($"Failed to find configured root that contains {full}");
 		}
 	}
 }

@@ -220,8 +220,9 @@ namespace AndroidHost
 			};
 			commands["shoot"] = a =>
 			{
-				var target = Device.CurrentActivity.GetExternalFilesDir(Android.OS.Environment.DirectoryPictures);
-				if (a.Length > 0) File.Copy(a[0], Path.Combine(target.Path, "temp.jpg"), true);
+				// The camera writes where the content URI of the intent points, through the app's FileProvider.
+				var output = Device.PendingResultIntent?.Extras.GetValueOrDefault(Android.Provider.MediaStore.ExtraOutput)?.ToString();
+				if (a.Length > 0 && output != null) File.Copy(a[0], Android.Support.V4.Content.FileProvider.Shared[output].Path, true);
 				Device.DeliverResult(a.Length > 0 ? Result.Ok : Result.Canceled, null);
 				return photo.Result == null ? "no photo" : $"photo of {photo.Result.Length} bytes";
 			};
