@@ -294,7 +294,13 @@ namespace Android.App
 
 	public class Application : ContextWrapper
 	{
-		public Application() { }
+		/// <summary>As on Android, the app's personal folder is its files folder (.NET on Linux reads it from XDG_DOCUMENTS_DIR).</summary>
+		public Application()
+		{
+			System.IO.Directory.CreateDirectory(Device.FilesDir);
+			System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", System.IO.Path.GetFullPath(Device.FilesDir));
+		}
+
 		public Application(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
 
 		/// <summary>The running application's context, set by the host at start.</summary>
