@@ -29,6 +29,12 @@ namespace RaldaTra.Droid
             // a player that was already used.
             Player.Reset();
 
+            // The previous clip's file is no longer read after Reset, so it is deleted here.
+            if (!string.IsNullOrWhiteSpace(CachedFilePath))
+            {
+                File.Delete(CachedFilePath);
+            }
+
             var cachedFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
             // The static counter gives every load a new name (cached_sound_file_0.wav, then
             // _1.wav, and so on). Only the latest path is kept for deletion.
@@ -52,6 +58,8 @@ namespace RaldaTra.Droid
 
             // Prepare is synchronous and blocks the calling thread until the clip is ready.
             Player.Prepare();
+            // Removing first keeps one subscription however often Load is called.
+            Player.Completion -= OnPlaybackEnded;
             Player.Completion += OnPlaybackEnded;
         }
 

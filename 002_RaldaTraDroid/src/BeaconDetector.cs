@@ -105,9 +105,9 @@ namespace RaldaTra.Droid
 
 		public void DidExitRegion(Region region)
 		{
-			// Exit callbacks are ignored unless an enter was accepted, so exits never get reported
-			// without a matching enter.
-			if (!IsInsideRegion)
+			// Exit callbacks are ignored unless they are for the region whose enter was accepted,
+			// so exits never get reported without a matching enter.
+			if (!IsInsideRegion || region.UniqueId != CurrentRegion.UniqueId)
 			{
 				return;
 			}

@@ -16,6 +16,8 @@ namespace RaldaTra.Droid
     /// </summary>
     public class BindableMapRenderer : XFMaps.Android.MapRenderer
     {
+        private Polyline Route { get; set; }
+
         public BindableMapRenderer(Context context)
           : base(context)
         {
@@ -25,19 +27,16 @@ namespace RaldaTra.Droid
         {
             base.OnElementChanged(e);
 
+            if (e.OldElement != null)
+            {
+                RemoveRoute();
+            }
+
             if (e.NewElement != null)
             {
                 var bindableMap = (BindableMap)e.NewElement;
 
                 Control.GetMapAsync(this);
-                // Returning here skips the cleanup below whenever a new element is attached, even
-                // if an old one is being replaced.
-                return;
-            }
-
-            if (e.OldElement != null)
-            {
-                RemoveRoute();
             }
         }
 
@@ -69,7 +68,7 @@ namespace RaldaTra.Droid
 
         private void AddRoute(List<XFMaps.Position> positions)
         {
-            // A single point cannot form a line. Nothing is drawn and any earlier polylines stay
+            // A single point cannot form a line. Nothing is drawn and any earlier polyline stays
             // on the map.
             if (positions.Count < 2)
             {
@@ -81,8 +80,9 @@ namespace RaldaTra.Droid
             {
                 polylineOptions.Add(new LatLng(position.Latitude, position.Longitude));
             }
-            // Each call adds another polyline. Earlier ones stay until RemoveRoute clears the map.
-            var polyline = NativeMap.AddPolyline(polylineOptions);
+            // The new polyline replaces the one drawn for the previous coordinates.
+            Route?.Remove();
+            var polyline = Route = NativeMap.AddPolyline(polylineOptions);
             // Alpha 150 of 255 is about 59% opaque, a semi-transparent red.
             polyline.Color = global::Android.Graphics.Color.Argb(150, 200, 0, 0).ToArgb();
         }

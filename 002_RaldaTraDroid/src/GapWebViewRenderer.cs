@@ -47,7 +47,7 @@ namespace RaldaTra.Droid
             OriginalHost = Android.Net.Uri.Parse((Element as GapWebView).Url).Host;
             Control.SetWebViewClient(new GapWebViewClient(Element as GapWebView, OriginalHost));
             Control.SetDownloadListener(new GapDownloadListener(Context, (Element as GapWebView).ApiKey, OriginalHost));
-            Control.Settings.AllowUniversalAccessFromFileURLs = true;
+            Control.Settings.AllowUniversalAccessFromFileURLs = false;
         }
 
         private void LoadUri(AUri uri)
@@ -133,9 +133,10 @@ namespace RaldaTra.Droid
             {
                 var uri = Android.Net.Uri.Parse(url);
                 // Downloads are passed to an external app. The key is passed in
-                // Browser.ExtraHeaders only for the original host.
+                // Browser.ExtraHeaders only for the original host; a URL without a host, such as
+                // a blob or data download, gets no key.
                 var intent = new Intent(Intent.ActionView, uri);
-                if (uri.Host.Equals(OriginalHost, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(uri.Host, OriginalHost, StringComparison.OrdinalIgnoreCase) && uri.Host != null)
                 {
                     var bundle = new Bundle();
                     bundle.PutString("X-GAPAPIKEY", ApiKey);

@@ -53,7 +53,7 @@ namespace RaldaTra.Droid
             // a sender becomes a plain alert.
             if (data.ContainsKey(SenderKey) && data.ContainsKey(MessageKey))
             {
-                var messageId = data[MessageIdKey];
+                var messageId = notification.MessageId;
                 var sender = data[SenderKey];
                 var content = data[MessageKey];
                 var senderName = data.ContainsKey(SenderNameKey) ? data[SenderNameKey] : "";

@@ -178,6 +178,14 @@ namespace RaldaTra.Droid
 
         public override void OnServicesDiscovered(BluetoothGatt gatt, GattStatus status)
         {
+            // A failed discovery, or one without the button's service, drops the link, so the
+            // disconnect callback closes it and schedules the retry.
+            if (status != GattStatus.Success || !gatt.Services.Any(s => s.Uuid.Equals(VsnService.ServiceUUID)))
+            {
+                gatt.Disconnect();
+                return;
+            }
+
             // First write of the setup chain; its OnCharacteristicWrite callback moves to the next
             // step.
             WriteValue(VsnService.ServiceUUID, VsnService.DetectionModeConfigurationUUID, VsnService.DetectionModes.ButtonPressAndButtonAlert, true);

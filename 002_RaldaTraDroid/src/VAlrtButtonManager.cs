@@ -110,7 +110,7 @@ namespace RaldaTra.Droid
                     // The short delay gives pending GATT operations time to finish, since Android
                     // runs one at a time and drops a read issued while another is in progress.
                     await Task.Delay(500);
-                    VAlrtButton.GetBatteryLevel();
+                    VAlrtButton?.GetBatteryLevel();
                 });
             }
         }

@@ -198,6 +198,9 @@ namespace Android.Bluetooth
 			return true;
 		}
 
+		/// <summary>Drops the link: the app hears a disconnect.</summary>
+		public void Disconnect() => Post(() => Callback.OnConnectionStateChange(this, GattStatus.Success, ProfileState.Disconnected));
+
 		public void Close()
 		{
 			Closed = true;

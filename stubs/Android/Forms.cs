@@ -273,7 +273,7 @@ namespace Android.Gms.Maps
 
 		public Polyline AddPolyline(PolylineOptions options)
 		{
-			var line = new Polyline(options.Points);
+			var line = new Polyline(this, options.Points);
 			Polylines.Add(line);
 			Device.Log($"map route of {line.Points.Count} points");
 			return line;
@@ -306,8 +306,14 @@ namespace Android.Gms.Maps.Model
 
 	public class Polyline : Java.Lang.Object
 	{
-		internal Polyline(List<LatLng> points) { Points = points; }
+		readonly Android.Gms.Maps.GoogleMap map;
+		internal Polyline(Android.Gms.Maps.GoogleMap map, List<LatLng> points) { this.map = map; Points = points; }
 		public List<LatLng> Points { get; }
+
+		public void Remove()
+		{
+			if (map.Polylines.Remove(this)) Device.Log("map route removed");
+		}
 		public int Color { get; set; }
 	}
 }

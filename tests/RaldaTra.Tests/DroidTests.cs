@@ -89,6 +89,7 @@ namespace RaldaTra.Tests
 			Get<ISettings>().MonitorMeTriggerSOSViaHardwareButton = false;
 
 			Assert.Contains(Run("push {\"msg-id\":\"a1\",\"msg\":\"Storm\"}"), l => l.EndsWith("Alert: Storm"));
+			Assert.Contains("message from +46: Yo", Run("push {\"sender\":\"+46\",\"msg\":\"Yo\"}"));
 			// A part that is no JSON is logged and swallowed: nothing is shown.
 			Assert.Equal(new[] { "delivered to 1 service(s)" }, Run("push {\"travel-alert\":\"not json\"}"));
 		}
@@ -136,6 +137,12 @@ namespace RaldaTra.Tests
 				Assert.Equal(new[] { $"nearest beacon: {uuid} 1 11" }, log.Where(l => l.StartsWith("nearest")));
 				Assert.DoesNotContain(Run($"advert {uuid} 1 11 -55", "wait 1100"), l => l.StartsWith("nearest"));
 				Assert.Contains($"beacon region left: {uuid}", Run("wait 10001"));
+
+				// Inside the first region, the exit of a second one whose enter was ignored is not reported.
+				const string other = "e2c56db5-dffb-48d2-b060-d0f5a71096e0";
+				log = Run($"beacons {uuid} {other}", $"advert {uuid} 1 11 -55", $"advert {other} 2 1 -55", "wait 1100", "wait 6000", $"advert {uuid} 1 11 -55", "wait 5000");
+				Assert.Contains($"beacon region entered: {uuid}", log);
+				Assert.DoesNotContain(log, l => l.StartsWith("beacon region left"));
 			}
 			finally
 			{
@@ -194,6 +201,13 @@ namespace RaldaTra.Tests
 			log = Run("button disconnect");
 			Assert.Contains("wake lock released: Vbttn", Device.Journal);
 			Assert.Equal("button state: Disconnected", log.Last(l => l.StartsWith("button")));
+
+			// A device without the button's service is dropped after discovery and retried.
+			var plain = new Android.Bluetooth.BluetoothAdapter().GetRemoteDevice("C0:FF:EE:00:00:02");
+			plain.GattServices.Add(new Android.Bluetooth.BluetoothGattService(Java.Util.UUID.FromString("0000180F-0000-1000-8000-00805F9B34FB")));
+			log = Run("button connect C0:FF:EE:00:00:02", "button disconnect");
+			Assert.Contains("gatt closed C0:FF:EE:00:00:02", log);
+			Assert.Contains("wake lock acquired: Vbttn", log);
 		}
 
 		[Fact]
@@ -248,6 +262,15 @@ namespace RaldaTra.Tests
 			Assert.Contains(log, l => l.StartsWith("audio playing") && l.Contains("of 1000 ms"));
 			Assert.DoesNotContain("playback ended", log);
 			Assert.Contains("playback ended", Run("wait 1"));
+			var player = Get<IAudioPlayer>();
+			var ended = 0;
+			player.PlaybackEnded += (s, e) => ended++;
+			player.Load(new MemoryStream(File.ReadAllBytes(wav)));
+			player.Load(new MemoryStream(File.ReadAllBytes(wav)));
+			player.Play();
+			Run("wait 1000");
+			player.Dispose();
+			Assert.Equal(1, ended);
 			Assert.Throws<Java.IO.IOException>(() => Get<IAudioPlayer>().Load(new MemoryStream(new byte[100])));
 		}
 
@@ -354,6 +377,8 @@ namespace RaldaTra.Tests
 			Assert.True(page.HasHistory);
 			Assert.False(page.IsLoading);
 			Assert.EndsWith("https://portal.example/f.pdf [com.android.browser.headers]", Logged(() => web.Download("https://portal.example/f.pdf", "application/pdf")).Single());
+			Assert.EndsWith("data:text/plain,hi []", Logged(() => web.Download("data:text/plain,hi", "text/plain")).Single());
+			Assert.False(web.Settings.AllowUniversalAccessFromFileURLs);
 		}
 
 		[Fact]
@@ -378,9 +403,10 @@ namespace RaldaTra.Tests
 			{
 				map.RouteCoordinates = new List<Xamarin.Forms.Maps.Position> { new Xamarin.Forms.Maps.Position(59.3, 18.0) };
 				map.RouteCoordinates = new List<Xamarin.Forms.Maps.Position> { new Xamarin.Forms.Maps.Position(59.3, 18.0), new Xamarin.Forms.Maps.Position(59.4, 18.1) };
+				map.RouteCoordinates = new List<Xamarin.Forms.Maps.Position> { new Xamarin.Forms.Maps.Position(59.4, 18.1), new Xamarin.Forms.Maps.Position(59.5, 18.2) };
 				map.RouteCoordinates = null;
 			});
-			Assert.Equal(new[] { "map route of 2 points", "map cleared" }, log);
+			Assert.Equal(new[] { "map route of 2 points", "map route removed", "map route of 2 points", "map cleared" }, log);
 		}
 	}
 }
