@@ -101,9 +101,8 @@ namespace RaldaTra.Droid
         {
             if (Player != null)
             {
-                // The cast applies before the multiply, so fractional seconds are dropped: 2.7
-                // gives 2000 ms.
-                Player.SeekTo((int)position * 1000);
+                // Seconds to milliseconds: 2.7 gives 2700 ms.
+                Player.SeekTo((int)(position * 1000));
             }
         }
 
