@@ -33,7 +33,7 @@ namespace RaldaTra.Droid
                 Touch -= HandleTouch;
                 GestureListener.OnSwipeLeft -= HandleOnSwipeLeft;
                 GestureListener.OnSwipeRight -= HandleOnSwipeRight;
-                GestureListener.OnSwipeUp -= HandleOnSwipeTop;
+                GestureListener.OnSwipeUp -= HandleOnSwipeUp;
                 GestureListener.OnSwipeDown -= HandleOnSwipeDown;
             }
 
@@ -46,7 +46,7 @@ namespace RaldaTra.Droid
                 Touch += HandleTouch;
                 GestureListener.OnSwipeLeft += HandleOnSwipeLeft;
                 GestureListener.OnSwipeRight += HandleOnSwipeRight;
-                GestureListener.OnSwipeUp += HandleOnSwipeTop;
+                GestureListener.OnSwipeUp += HandleOnSwipeUp;
                 GestureListener.OnSwipeDown += HandleOnSwipeDown;
             }
         }
@@ -91,7 +91,7 @@ namespace RaldaTra.Droid
         /// <summary>
         /// The listener's "up" swipe is forwarded as OnSwipeUp.
         /// </summary>
-        private void HandleOnSwipeTop(object sender, EventArgs e)
+        private void HandleOnSwipeUp(object sender, EventArgs e)
         {
             var view = (GestureCapableContentView)Element;
             view.OnSwipeUp();
