@@ -261,12 +261,12 @@ namespace RaldaTra.Droid
 		/// </summary>
 		Notification CreateBackgroundServiceNotification(Context context)
 		{
-			string ChannelId = $"{Application.Context.PackageName}.{"service"}";
+			string channelId = $"{Application.Context.PackageName}.service";
 
 			// Channel-based builders exist only from API 26 on.
 			var builder = (int)Build.VERSION.SdkInt < 26 ?
 						  new Notification.Builder(Application.Context) :
-						  new Notification.Builder(Application.Context, ChannelId);
+						  new Notification.Builder(Application.Context, channelId);
 
 			builder.SetContentTitle("Scanning for Beacons");
 			builder.SetContentIntent(PendingIntent.GetActivity(context, 0, new Intent(context, typeof(MainActivity)), PendingIntentFlags.UpdateCurrent));

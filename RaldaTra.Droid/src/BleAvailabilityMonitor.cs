@@ -82,7 +82,7 @@ namespace RaldaTra.Droid
 
             try
             {
-                var bluetoothManager = (BluetoothManager)global::Android.App.Application.Context.GetSystemService("bluetooth");
+                var bluetoothManager = (BluetoothManager)global::Android.App.Application.Context.GetSystemService(Context.BluetoothService);
                 var bluetoothAdapter = bluetoothManager.Adapter;
 
                 isBluetoothAvailable = (bluetoothAdapter != null && bluetoothAdapter.IsEnabled);

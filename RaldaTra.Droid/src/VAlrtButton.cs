@@ -165,7 +165,7 @@ namespace RaldaTra.Droid
             }
             // STATE_DISCONNECTED == 0
             // status 133 is a generic GATT error
-            else if (newState == ProfileState.Disconnected || (newState == ProfileState.Connected && status.ToString() == "133"))
+            else if (newState == ProfileState.Disconnected || (newState == ProfileState.Connected && (int)status == 133))
             {
                 // The wake lock keeps the CPU awake so the retry timer can fire with the screen
                 // off; it is released after the setup chain finishes.
