@@ -34,8 +34,6 @@ namespace RaldaTra.Droid
 
             if (e.NewElement != null)
             {
-                var bindableMap = (BindableMap)e.NewElement;
-
                 Control.GetMapAsync(this);
             }
         }
@@ -82,9 +80,9 @@ namespace RaldaTra.Droid
             }
             // The new polyline replaces the one drawn for the previous coordinates.
             Route?.Remove();
-            var polyline = Route = NativeMap.AddPolyline(polylineOptions);
+            Route = NativeMap.AddPolyline(polylineOptions);
             // Alpha 150 of 255 is about 59% opaque, a semi-transparent red.
-            polyline.Color = global::Android.Graphics.Color.Argb(150, 200, 0, 0).ToArgb();
+            Route.Color = global::Android.Graphics.Color.Argb(150, 200, 0, 0).ToArgb();
         }
 
         private void RemoveRoute()

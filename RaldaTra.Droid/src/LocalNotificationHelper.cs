@@ -20,15 +20,15 @@ namespace RaldaTra.Droid
             intent.PutExtra("extra", extra);
             // The channel id is the package name plus ".default". Example: package "a.b" gives
             // "a.b.default". On API 26 and later, the notification is posted to this channel.
-            var channelId = string.Format("{0}.{1}", Android.App.Application.Context.PackageName, "default");
+            var channelId = $"{Android.App.Application.Context.PackageName}.default";
 
             Notification.Builder notiBuilder
-                = (int)Build.VERSION.SdkInt < (int)BuildVersionCodes.O ?
+                = Build.VERSION.SdkInt < BuildVersionCodes.O ?
                 new Notification.Builder(Android.App.Application.Context) : new Notification.Builder(Android.App.Application.Context, channelId);
 
             // Before Android O these settings are set per notification. From O on they come from
             // the channel, so they are applied only on older versions.
-            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.O)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 // The vibrate pattern alternates wait and vibrate times in milliseconds, starting
                 // with a wait: wait 1s, vibrate 1s, wait 1s, and so on. The light blinks 500ms on
@@ -46,13 +46,13 @@ namespace RaldaTra.Droid
                 .SetAutoCancel(true)
                 .SetContentIntent(PendingIntent.GetActivity(Android.App.Application.Context, id, intent, PendingIntentFlags.UpdateCurrent));
 
-            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.Lollipop)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 notiBuilder = notiBuilder.SetTicker(title);
             }
 
             notiBuilder
-                = (int)Build.VERSION.SdkInt < (int)BuildVersionCodes.Lollipop ?
+                = Build.VERSION.SdkInt < BuildVersionCodes.Lollipop ?
                 notiBuilder.SetSmallIcon(Resource.Mipmap.ic_stat_logo) : notiBuilder.SetSmallIcon(Resource.Mipmap.icon_silhouette);
 
             // Posting again with the same id replaces the earlier notification instead of adding

@@ -15,14 +15,11 @@ namespace RaldaTra.Droid
         /// </summary>
         public LocalNotificationResponse Parse(Intent intent)
         {
-            var type = intent.GetStringExtra("type");
-            var extra = intent.GetStringExtra("extra");
-            var localNotificationResponse = new LocalNotificationResponse
+            return new LocalNotificationResponse
             {
-                NotificationType = type,
-                Extra = extra,
+                NotificationType = intent.GetStringExtra("type"),
+                Extra = intent.GetStringExtra("extra"),
             };
-            return localNotificationResponse;
         }
 
         #endregion //Public Methods

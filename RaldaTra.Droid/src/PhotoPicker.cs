@@ -169,8 +169,7 @@ namespace RaldaTra.Droid
             var matrix = new Matrix();
             matrix.PreRotate(rotation);
 
-            var result = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, bitmap.Height, matrix, true);
-            return result;
+            return Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, bitmap.Height, matrix, true);
         }
 
         private int GetRotation(ExifInterface exif)

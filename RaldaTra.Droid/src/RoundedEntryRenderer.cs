@@ -18,7 +18,7 @@ namespace RaldaTra.Droid
             {
                 // The GetDrawable overload that takes a theme exists only from Lollipop (API 21).
                 // Older devices use the one-argument form.
-                if ((int)Android.OS.Build.VersionCodes.Lollipop > (int)Android.OS.Build.VERSION.SdkInt)
+                if (Android.OS.Build.VersionCodes.Lollipop > (int)Android.OS.Build.VERSION.SdkInt)
                 {
                     Control.Background = Resources.GetDrawable(Resource.Drawable.RoundEntry);
                 }
