@@ -29,7 +29,8 @@ namespace Android.Bluetooth
 			Gatt = gatt;
 			var ok = InRange && GattServices.Count > 0;
 			Device.Log($"gatt connect {Address}: {(ok ? "connected" : "failed")}");
-			gatt.Post(() => callback.OnConnectionStateChange(gatt, ok ? GattStatus.Success : (GattStatus)133, ok ? ProfileState.Connected : ProfileState.Disconnected));
+			// The link takes time: the answer waits until the main-thread message that connects has ended.
+			gatt.Post(() => { lock (Android.OS.Looper.MainLooper.Gate) { } callback.OnConnectionStateChange(gatt, ok ? GattStatus.Success : (GattStatus)133, ok ? ProfileState.Connected : ProfileState.Disconnected); });
 			return gatt;
 		}
 
