@@ -40,12 +40,15 @@ namespace Firebase.Iid
 	public class FirebaseInstanceId : Java.Lang.Object
 	{
 		public static FirebaseInstanceId Instance { get; } = new FirebaseInstanceId();
-		public string Token { get; private set; }
+		static string TokenFile => System.IO.Path.Combine(Android.Device.FilesDir, "firebase_token");
+		/// <summary>The token handed out last, kept in the device's storage between starts.</summary>
+		public string Token => System.IO.File.Exists(TokenFile) ? System.IO.File.ReadAllText(TokenFile) : null;
 
 		/// <summary>Firebase hands the device a new token and tells the app's instance-id service.</summary>
 		public static int Refresh(string token)
 		{
-			Instance.Token = token;
+			System.IO.Directory.CreateDirectory(Android.Device.FilesDir);
+			System.IO.File.WriteAllText(TokenFile, token);
 			var services = Firebase.Messaging.FirebaseMessagingService.Declared<FirebaseInstanceIdService>(FirebaseInstanceIdService.InstanceIdEvent);
 			foreach (var s in services) s.OnTokenRefresh();
 			return services.Count;
